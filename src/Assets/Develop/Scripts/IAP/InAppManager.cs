@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using LitJson;
 
 public class InAppManager : MonoBehaviour
 {
