@@ -52,7 +52,7 @@ public class RaceUI : MonoBehaviour
     IEnumerator UpdateNOS()
     {
         yield return new WaitForSeconds(0.05f);
-        if(raceManager.currentGameState == RaceManager.GameState.START)
+        if(raceManager.currentGameState == RaceManager.GameState.RUNNING)
         {
             if (isNOSOn)
             {

@@ -81,7 +81,7 @@ public class UI_BottomBar : MonoBehaviour
     {
         UIManager.instance.BackButtonClicked();
         
-        if(UIManager.instance.GetCurrentPanel() == UIManager.PANELNAME.PANEL_MENU)
+        if(UIManager.instance.GetCurrentPanel() == UIManager.PANELNAME.PANEL_MAIN)
         {
             ShowButtons();
 
