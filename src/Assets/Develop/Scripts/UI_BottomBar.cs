@@ -25,10 +25,12 @@ public class UI_BottomBar : MonoBehaviour
 
     public void Button_Rate_Clicked()
     {
+        Application.OpenURL(GameData.instance.rateLink);
     }
 
     public void Button_MoreGames_Clicked()
     {
+        Application.OpenURL(GameData.instance.moreGamesLink);
     }
 
     public void Button_Sound_Clicked()
@@ -119,6 +121,8 @@ public class UI_BottomBar : MonoBehaviour
 
     public void ShowButtons()
     {
+        buttonMoreGames.gameObject.SetActive(true);
+        buttonRate.gameObject.SetActive(true);
         buttonBack.gameObject.SetActive(false);
         buttonSound.gameObject.SetActive(true);
     }
