@@ -49,6 +49,7 @@ public class UI_AvatarSelection : MonoBehaviour
                 GAME.instance.SaveAvatars();
                 
                 GAME.instance.user.coins -= availableAvatar.avatarPrice;
+                GAME.instance.SaveUser();
                 UIManager.instance.GetPanel(UIManager.PANELNAME.PANEL_TOP).GetComponent<UI_TopBar>().UpdateUserDetails();
                 RefreshAvatars();
             }
