@@ -25,10 +25,32 @@ public class MenuTests
         return output.ToString();
     }
 
+    public static void StartWithSaved(params string[] saved)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, saved);
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
+        try
+        {
+            Host.Start();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", null);
+            File.Delete(file);
+        }
+    }
+
+    public static Transform Canvas(string path)
+    {
+        return GameObject.Find("Canvas").transform.Find(path);
+    }
+
     public static string Shown(string path)
     {
-        return GameObject.Find("Canvas").transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+        return Canvas(path).GetComponent<UnityEngine.UI.Text>().text;
     }
+
 
     [Fact]
     public void FirstStartOpensTheMainPanelWithTheDefaultProgress()
@@ -52,18 +74,7 @@ public class MenuTests
     [Fact]
     public void SavedProgressIsReadBackAtTheNextStart()
     {
-        string file = Path.GetTempFileName();
-        File.WriteAllLines(file, new[] { "string UR_CarsOwned 0,3,", "int UR_Car 3", "int UR_Coins 1234", "int UR_SoundEnabled 0" });
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
-        try
-        {
-            Host.Start();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", null);
-            File.Delete(file);
-        }
+        StartWithSaved("string UR_CarsOwned 0,3,", "int UR_Car 3", "int UR_Coins 1234", "int UR_SoundEnabled 0");
 
         Assert.Equal(new[] { 0, 3 }, GAME.instance.user.carsOwned.Select(c => c.id));
         Assert.Equal("Prodigy", UnityEngine.Object.FindObjectOfType<GI_Garage>().myCar.carName);
@@ -105,5 +116,175 @@ public class MenuTests
 
         Assert.Contains("PlayOneShot click", Output(() => Host.Run("tap UIManager.PlayButtonClickSound")));
         Assert.Contains("Error: Sound clip by the name engine not found", Output(() => SFXManager.instance.PlaySound("engine")));
+    }
+}
+
+public class MenuJobTests
+{
+    static Transform Canvas(string path)
+    {
+        return MenuTests.Canvas(path);
+    }
+
+    static bool Visible(string path)
+    {
+        return MenuTests.Canvas(path).gameObject.activeInHierarchy;
+    }
+
+    [Fact]
+    public void SoundButtonTogglesAndSavesTheSound()
+    {
+        Host.Start();
+
+        Host.Run("tap UI_BottomBar.Button_Sound_Clicked");
+
+        Assert.Equal(0, PlayerPrefs.GetInt("UR_SoundEnabled", 1));
+        Assert.True(AudioListener.pause);
+        Assert.Equal("SoundOff", Canvas("PANEL_BOTTOM/Button_Sound").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Host.Run("tap UI_BottomBar.Button_Sound_Clicked");
+        Assert.False(AudioListener.pause);
+        Assert.Equal(1, PlayerPrefs.GetInt("UR_SoundEnabled", 0));
+    }
+
+    [Fact]
+    public void RateAndMoreGamesOpenTheirLinks()
+    {
+        Host.Start();
+        GameData.instance.moreGamesLink = "https://example.org/more";
+
+        Assert.Contains("OpenURL " + GameData.instance.rateLink, MenuTests.Output(() => Host.Run("tap UI_BottomBar.Button_Rate_Clicked")));
+        Assert.Contains("OpenURL https://example.org/more", MenuTests.Output(() => Host.Run("tap UI_BottomBar.Button_MoreGames_Clicked")));
+    }
+
+    [Fact]
+    public void BrowsingCarsWrapsShowsLocksAndKeepsTheOwnedCar()
+    {
+        MenuTests.StartWithSaved("int UR_Car 1", "string UR_CarsOwned 0,1,");
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+
+        Host.Run("tap UI_CarSelection.PreviousCar");
+        Host.Run("tap UI_CarSelection.PreviousCar");
+        Assert.Equal("SUPREMACY", MenuTests.Shown("PANEL_CARSELECTION/Text_CarName"));
+        Assert.Equal(0.9f, Canvas("PANEL_CARSELECTION/Image_TopSpeed").GetComponent<UnityEngine.UI.Image>().fillAmount);
+        Assert.True(Visible("PANEL_CARSELECTION/Image_Locked"));
+        Assert.Equal("1,500,000", MenuTests.Shown("PANEL_BOTTOM/Button_BuyCar/Text_CarPrice"));
+        Assert.Equal(0, GAME.instance.user.currentCarId);
+
+        Host.Run("tap UI_CarSelection.NextCar");
+        Assert.Equal("HYDRA", MenuTests.Shown("PANEL_CARSELECTION/Text_CarName"));
+        Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
+        Assert.False(Visible("PANEL_BOTTOM/Button_BuyCar"));
+        Assert.Equal(0, PlayerPrefs.GetInt("UR_Car", -1));
+    }
+
+    [Fact]
+    public void BuyingACarTakesTheCoinsOnlyWhenThereAreEnough()
+    {
+        MenuTests.StartWithSaved("int UR_Coins 6000");
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        Host.Run("tap UI_CarSelection.NextCar");
+
+        Host.Run("tap UI_CarSelection.Button_Buy_Clicked");
+
+        Assert.Equal(1000, GAME.instance.user.coins);
+        Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
+        Assert.Equal("0,1,", PlayerPrefs.GetString("UR_CarsOwned"));
+        Assert.Equal(1, PlayerPrefs.GetInt("UR_Car"));
+        Assert.Equal("1,000", MenuTests.Shown("PANEL_TOP/Text_Coins"));
+        Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
+
+        Host.Run("tap UI_CarSelection.NextCar");
+        Host.Run("tap UI_CarSelection.Button_Buy_Clicked");
+
+        Assert.True(Visible("PANEL_CARSELECTION/Panel_NoMoney"));
+        Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
+        Assert.Equal(2, GAME.instance.user.carsOwned.Count);
+        Assert.Equal(1, GAME.instance.user.currentCarId);
+    }
+
+    [Fact]
+    public void AvatarsAreSelectedBoughtOrRefused()
+    {
+        MenuTests.StartWithSaved("int UR_Coins 6000");
+        Host.Run("tap UIManager.OpenPanel PANEL_AVATARSELECTION");
+
+        Host.Run("tap UI_AvatarSelection.SelectAvatar 3");
+        Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
+        Assert.Equal("0,3,", PlayerPrefs.GetString("UR_AvatarsOwned"));
+        Assert.Equal(3, PlayerPrefs.GetInt("UR_Avatar"));
+        Assert.Equal("Avatars/3", Canvas("PANEL_TOP/Button_Avatar").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("3", GameObject.Find("Image_Selected").transform.parent.name);
+
+        Host.Run("tap UI_AvatarSelection.SelectAvatar 4");
+        Assert.Equal(1000, GAME.instance.user.coins);
+        Assert.Equal(3, GAME.instance.user.currentAvatarId);
+
+        Host.Run("tap UI_AvatarSelection.SelectAvatar 0");
+        Assert.Equal(0, PlayerPrefs.GetInt("UR_Avatar"));
+        Assert.Equal("0", GameObject.Find("Image_Selected").transform.parent.name);
+    }
+
+    [Fact]
+    public void BrowsingLevelsWrapsAndSavesOnlyUnlockedLevels()
+    {
+        Host.Start();
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+
+        Host.Run("tap UI_LevelSelection.PreviousLevel");
+        Assert.Equal("关卡 50", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Title"));
+        Assert.True(Visible("PANEL_LEVELSELECTION/Image_Locked"));
+        Assert.False(Visible("PANEL_BOTTOM/Button_Race"));
+        Assert.Equal(0, PlayerPrefs.GetInt("UR_Level", -1));
+
+        PlayerPrefs.SetInt("isLevel1Unlocked", 1);
+        Host.Run("tap UI_LevelSelection.NextLevel");
+        Host.Run("tap UI_LevelSelection.NextLevel");
+        Assert.Equal("1,000", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Reward"));
+        Assert.Equal("对手: 2", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Opponents"));
+        Assert.Equal("总圈数: 2", MenuTests.Shown("PANEL_LEVELSELECTION/Text_TotalLaps"));
+        Assert.Equal("TrackThumbnails/1", Canvas("PANEL_LEVELSELECTION/Image_Track").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.True(Visible("PANEL_BOTTOM/Button_Race"));
+        Assert.Equal(new[] { 1, 1, 2, 2 }, new[] { "UR_Level", "UR_TrackNumber", "UR_Difficulty", "UR_TotalLaps" }.Select(k => PlayerPrefs.GetInt(k)));
+    }
+
+    [Fact]
+    public void RaceButtonGoesThroughCarsAndLevelsToTheTrack()
+    {
+        Host.Start();
+
+        string ads = MenuTests.Output(() =>
+        {
+            Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+            Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        });
+        Assert.Equal(2, ads.Split("currentActivity.ChaPing()").Length - 1);
+        Assert.Equal(UIManager.PANELNAME.PANEL_LEVELSELECTION, UIManager.instance.GetCurrentPanel());
+
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        Assert.Equal("Track0", Engine.SceneName);
+    }
+
+    [Fact]
+    public void BackReturnsToThePanelBeforeAndRestoresItsButtons()
+    {
+        Host.Start();
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        Host.Run("tap UI_CarSelection.NextCar");
+        Host.Run("tap UI_BottomBar.Button_Race_Clicked");
+        Host.Run("tap UI_LevelSelection.NextLevel");
+
+        Host.Run("tap UI_BottomBar.Button_Back_Clicked");
+        Assert.Equal(UIManager.PANELNAME.PANEL_CARSELECTION, UIManager.instance.GetCurrentPanel());
+        Assert.True(Visible("PANEL_BOTTOM/Button_Race"));
+
+        Host.Run("tap UI_BottomBar.Button_Back_Clicked");
+        Assert.True(Visible("PANEL_MAIN"));
+        Assert.False(Visible("PANEL_CARSELECTION"));
+        Assert.True(Visible("PANEL_BOTTOM/Button_Sound") && Visible("PANEL_BOTTOM/Button_Rate") && Visible("PANEL_BOTTOM/Button_MoreGames"));
+        Assert.False(Visible("PANEL_BOTTOM/Button_BuyCar") || Visible("PANEL_BOTTOM/Button_Back"));
+
+        Host.Run("tap UIManager.OpenPanel PANEL_SHOP");
+        Assert.True(Visible("PANEL_SHOP") && Visible("PANEL_MAIN"));
     }
 }
