@@ -438,6 +438,9 @@ public class RaceManager : MonoBehaviour {
                 }
                 else
                 {
+                    GAME.instance.user.coins += GameData.instance.levels[levelID].reward;
+                    GAME.instance.SaveUser();
+                    GAME.instance.UnlockLevel(levelID + 1);
                     raceUI.ShowWonPanel();
                     foreach (var raceCar in raceCars)
                     {
