@@ -61,6 +61,7 @@ public class RaceManager : MonoBehaviour {
 
         CreateUserCar();
         CreateAICars ();
+        ResetAllCars();
 		SetCamera();
 
 		StartCoroutine("UpdatePositionsThread",0);
