@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 public static class Host
 {
-    public const float Settle = 0.25f;
+    public const float Settle = 0.5f;
     static Dictionary<GameObject, int> nextWaypoint = new Dictionary<GameObject, int>();
 
     public static void Start()

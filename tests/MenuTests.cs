@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class MenuTests
+public static class Play
 {
     public static string Output(Action action)
     {
@@ -50,8 +50,10 @@ public class MenuTests
     {
         return Canvas(path).GetComponent<UnityEngine.UI.Text>().text;
     }
+}
 
-
+public class MenuTests
+{
     [Fact]
     public void FirstStartOpensTheMainPanelWithTheDefaultProgress()
     {
@@ -63,7 +65,7 @@ public class MenuTests
         Assert.True(GAME.instance.user.isSoundEnabled);
         Assert.Equal(1, PlayerPrefs.GetInt("isLevel0Unlocked"));
         Assert.Equal(UIManager.PANELNAME.PANEL_MAIN, UIManager.instance.GetCurrentPanel());
-        Assert.Equal("0", Shown("PANEL_TOP/Text_Coins"));
+        Assert.Equal("0", Play.Shown("PANEL_TOP/Text_Coins"));
         Assert.Equal("Avatars/0", UIManager.instance.GetPanel(UIManager.PANELNAME.PANEL_TOP).GetComponent<UI_TopBar>().imageAvatar.sprite.name);
         GI_Garage garage = UnityEngine.Object.FindObjectOfType<GI_Garage>();
         Assert.Equal("0", garage.currentCarObject.name);
@@ -74,11 +76,11 @@ public class MenuTests
     [Fact]
     public void SavedProgressIsReadBackAtTheNextStart()
     {
-        StartWithSaved("string UR_CarsOwned 0,3,", "int UR_Car 3", "int UR_Coins 1234", "int UR_SoundEnabled 0");
+        Play.StartWithSaved("string UR_CarsOwned 0,3,", "int UR_Car 3", "int UR_Coins 1234", "int UR_SoundEnabled 0");
 
         Assert.Equal(new[] { 0, 3 }, GAME.instance.user.carsOwned.Select(c => c.id));
         Assert.Equal("Prodigy", UnityEngine.Object.FindObjectOfType<GI_Garage>().myCar.carName);
-        Assert.Equal("1,234", Shown("PANEL_TOP/Text_Coins"));
+        Assert.Equal("1,234", Play.Shown("PANEL_TOP/Text_Coins"));
         Assert.True(AudioListener.pause);
     }
 
@@ -114,8 +116,8 @@ public class MenuTests
     {
         Host.Start();
 
-        Assert.Contains("PlayOneShot click", Output(() => Host.Run("tap UIManager.PlayButtonClickSound")));
-        Assert.Contains("Error: Sound clip by the name engine not found", Output(() => SFXManager.instance.PlaySound("engine")));
+        Assert.Contains("PlayOneShot click", Play.Output(() => Host.Run("tap UIManager.PlayButtonClickSound")));
+        Assert.Contains("Error: Sound clip by the name engine not found", Play.Output(() => SFXManager.instance.PlaySound("engine")));
     }
 }
 
@@ -123,12 +125,12 @@ public class MenuJobTests
 {
     static Transform Canvas(string path)
     {
-        return MenuTests.Canvas(path);
+        return Play.Canvas(path);
     }
 
     static bool Visible(string path)
     {
-        return MenuTests.Canvas(path).gameObject.activeInHierarchy;
+        return Canvas(path).gameObject.activeInHierarchy;
     }
 
     [Fact]
@@ -152,26 +154,26 @@ public class MenuJobTests
         Host.Start();
         GameData.instance.moreGamesLink = "https://example.org/more";
 
-        Assert.Contains("OpenURL " + GameData.instance.rateLink, MenuTests.Output(() => Host.Run("tap UI_BottomBar.Button_Rate_Clicked")));
-        Assert.Contains("OpenURL https://example.org/more", MenuTests.Output(() => Host.Run("tap UI_BottomBar.Button_MoreGames_Clicked")));
+        Assert.Contains("OpenURL " + GameData.instance.rateLink, Play.Output(() => Host.Run("tap UI_BottomBar.Button_Rate_Clicked")));
+        Assert.Contains("OpenURL https://example.org/more", Play.Output(() => Host.Run("tap UI_BottomBar.Button_MoreGames_Clicked")));
     }
 
     [Fact]
     public void BrowsingCarsWrapsShowsLocksAndKeepsTheOwnedCar()
     {
-        MenuTests.StartWithSaved("int UR_Car 1", "string UR_CarsOwned 0,1,");
+        Play.StartWithSaved("int UR_Car 1", "string UR_CarsOwned 0,1,");
         Host.Run("tap UI_BottomBar.Button_Race_Clicked");
 
         Host.Run("tap UI_CarSelection.PreviousCar");
         Host.Run("tap UI_CarSelection.PreviousCar");
-        Assert.Equal("SUPREMACY", MenuTests.Shown("PANEL_CARSELECTION/Text_CarName"));
+        Assert.Equal("SUPREMACY", Play.Shown("PANEL_CARSELECTION/Text_CarName"));
         Assert.Equal(0.9f, Canvas("PANEL_CARSELECTION/Image_TopSpeed").GetComponent<UnityEngine.UI.Image>().fillAmount);
         Assert.True(Visible("PANEL_CARSELECTION/Image_Locked"));
-        Assert.Equal("1,500,000", MenuTests.Shown("PANEL_BOTTOM/Button_BuyCar/Text_CarPrice"));
+        Assert.Equal("1,500,000", Play.Shown("PANEL_BOTTOM/Button_BuyCar/Text_CarPrice"));
         Assert.Equal(0, GAME.instance.user.currentCarId);
 
         Host.Run("tap UI_CarSelection.NextCar");
-        Assert.Equal("HYDRA", MenuTests.Shown("PANEL_CARSELECTION/Text_CarName"));
+        Assert.Equal("HYDRA", Play.Shown("PANEL_CARSELECTION/Text_CarName"));
         Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
         Assert.False(Visible("PANEL_BOTTOM/Button_BuyCar"));
         Assert.Equal(0, PlayerPrefs.GetInt("UR_Car", -1));
@@ -180,7 +182,7 @@ public class MenuJobTests
     [Fact]
     public void BuyingACarTakesTheCoinsOnlyWhenThereAreEnough()
     {
-        MenuTests.StartWithSaved("int UR_Coins 6000");
+        Play.StartWithSaved("int UR_Coins 6000");
         Host.Run("tap UI_BottomBar.Button_Race_Clicked");
         Host.Run("tap UI_CarSelection.NextCar");
 
@@ -190,7 +192,7 @@ public class MenuJobTests
         Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
         Assert.Equal("0,1,", PlayerPrefs.GetString("UR_CarsOwned"));
         Assert.Equal(1, PlayerPrefs.GetInt("UR_Car"));
-        Assert.Equal("1,000", MenuTests.Shown("PANEL_TOP/Text_Coins"));
+        Assert.Equal("1,000", Play.Shown("PANEL_TOP/Text_Coins"));
         Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
 
         Host.Run("tap UI_CarSelection.NextCar");
@@ -205,7 +207,7 @@ public class MenuJobTests
     [Fact]
     public void AvatarsAreSelectedBoughtOrRefused()
     {
-        MenuTests.StartWithSaved("int UR_Coins 6000");
+        Play.StartWithSaved("int UR_Coins 6000");
         Host.Run("tap UIManager.OpenPanel PANEL_AVATARSELECTION");
 
         Host.Run("tap UI_AvatarSelection.SelectAvatar 3");
@@ -232,7 +234,7 @@ public class MenuJobTests
         Host.Run("tap UI_BottomBar.Button_Race_Clicked");
 
         Host.Run("tap UI_LevelSelection.PreviousLevel");
-        Assert.Equal("关卡 50", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Title"));
+        Assert.Equal("关卡 50", Play.Shown("PANEL_LEVELSELECTION/Text_Title"));
         Assert.True(Visible("PANEL_LEVELSELECTION/Image_Locked"));
         Assert.False(Visible("PANEL_BOTTOM/Button_Race"));
         Assert.Equal(0, PlayerPrefs.GetInt("UR_Level", -1));
@@ -240,9 +242,9 @@ public class MenuJobTests
         PlayerPrefs.SetInt("isLevel1Unlocked", 1);
         Host.Run("tap UI_LevelSelection.NextLevel");
         Host.Run("tap UI_LevelSelection.NextLevel");
-        Assert.Equal("1,000", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Reward"));
-        Assert.Equal("对手: 2", MenuTests.Shown("PANEL_LEVELSELECTION/Text_Opponents"));
-        Assert.Equal("总圈数: 2", MenuTests.Shown("PANEL_LEVELSELECTION/Text_TotalLaps"));
+        Assert.Equal("1,000", Play.Shown("PANEL_LEVELSELECTION/Text_Reward"));
+        Assert.Equal("对手: 2", Play.Shown("PANEL_LEVELSELECTION/Text_Opponents"));
+        Assert.Equal("总圈数: 2", Play.Shown("PANEL_LEVELSELECTION/Text_TotalLaps"));
         Assert.Equal("TrackThumbnails/1", Canvas("PANEL_LEVELSELECTION/Image_Track").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.True(Visible("PANEL_BOTTOM/Button_Race"));
         Assert.Equal(new[] { 1, 1, 2, 2 }, new[] { "UR_Level", "UR_TrackNumber", "UR_Difficulty", "UR_TotalLaps" }.Select(k => PlayerPrefs.GetInt(k)));
@@ -253,7 +255,7 @@ public class MenuJobTests
     {
         Host.Start();
 
-        string ads = MenuTests.Output(() =>
+        string ads = Play.Output(() =>
         {
             Host.Run("tap UI_BottomBar.Button_Race_Clicked");
             Host.Run("tap UI_BottomBar.Button_Race_Clicked");
