@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 
-public class InAppManager : MonoBehaviour
+public class InAppManager : MonoBehaviour, IStoreListener
 {
     public static string kProductIDConsumable_15000_Coins = "iap_15000_coins";
     public static string kProductIDConsumable_45000_Coins = "iap_45000_coins";
@@ -14,6 +14,8 @@ public class InAppManager : MonoBehaviour
     private static string kProductNameGooglePlaySubscription = "com.unity3d.subscription.original";
 
     public static InAppManager instance = null;
+
+    private IStoreController m_StoreController;
 
     private void Awake()
     {
@@ -37,12 +39,18 @@ public class InAppManager : MonoBehaviour
 
 	void Start()
     {
-        
+        InitializePurchasing();
 	}
 
     public void InitializePurchasing()
     {
-        
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(kProductIDConsumable_15000_Coins, ProductType.Consumable);
+        builder.AddProduct(kProductIDConsumable_45000_Coins, ProductType.Consumable);
+        builder.AddProduct(kProductIDConsumable_95000_Coins, ProductType.Consumable);
+        builder.AddProduct(kProductIDNonConsumable, ProductType.NonConsumable);
+        builder.AddProduct(kProductIDSubscription, ProductType.Subscription);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     public void BuyConsumable(int coins)
@@ -73,7 +81,49 @@ public class InAppManager : MonoBehaviour
 
     void BuyProductID(string productId)
     {
-        
+        if (m_StoreController != null)
+        {
+            m_StoreController.InitiatePurchase(productId);
+        }
+        else
+        {
+            Debug.Log("BuyProductID FAIL. Not initialized.");
+        }
+    }
+
+    public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+    {
+        Debug.Log("OnInitialized: PASS");
+        m_StoreController = controller;
+    }
+
+    public void OnInitializeFailed(InitializationFailureReason error)
+    {
+        Debug.Log("OnInitializeFailed InitializationFailureReason:" + error);
+    }
+
+    public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
+    {
+        string id = args.purchasedProduct.definition.id;
+        if (id == kProductIDConsumable_15000_Coins)
+        {
+            GAME.instance.user.coins += 15000;
+        }
+        else if (id == kProductIDConsumable_45000_Coins)
+        {
+            GAME.instance.user.coins += 45000;
+        }
+        else if (id == kProductIDConsumable_95000_Coins)
+        {
+            GAME.instance.user.coins += 95000;
+        }
+        Debug.Log("ProcessPurchase: PASS. Product: " + id);
+        return PurchaseProcessingResult.Complete;
+    }
+
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    {
+        Debug.Log("OnPurchaseFailed: FAIL. Product: " + product.definition.id + ", PurchaseFailureReason: " + failureReason);
     }
 
     //
