@@ -75,7 +75,8 @@ public static class Host
         }
         Component target = candidates[0];
         object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject)
-            ? (object)Named(args[i], target.gameObject) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            ? Named(args[i], target.gameObject) : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
+            : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         Engine.Send(target, parts[1], values);
     }
 

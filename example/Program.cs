@@ -18,7 +18,14 @@ public static class Program
                 continue;
             }
             Console.WriteLine("> " + line);
-            Host.Run(line);
+            try
+            {
+                Host.Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("can't do that: " + e.Message);
+            }
             Host.Print();
         }
     }

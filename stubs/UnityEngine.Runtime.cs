@@ -73,7 +73,7 @@ namespace UnityEngine
             pressed.Clear();
         }
 
-        public static void Release()
+        internal static void Release()
         {
             touching = false;
             pressed.Clear();
@@ -328,11 +328,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity = velocity + (mode == ForceMode.Impulse ? force * (1 / mass) : force * Time.deltaTime);
+            velocity = velocity + (mode == ForceMode.Impulse ? force : force * Time.deltaTime);
         }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode)
