@@ -44,7 +44,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id;
-        public ProductType type;
     }
 
     public class Product
@@ -76,7 +75,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+            products.Add(new Product { definition = new ProductDefinition { id = id } });
             return this;
         }
     }
