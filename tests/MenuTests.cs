@@ -50,6 +50,11 @@ public static class Play
     {
         return Canvas(path).GetComponent<UnityEngine.UI.Text>().text;
     }
+
+    public static bool Visible(string path)
+    {
+        return Canvas(path).gameObject.activeInHierarchy;
+    }
 }
 
 public class MenuTests
@@ -123,16 +128,6 @@ public class MenuTests
 
 public class MenuJobTests
 {
-    static Transform Canvas(string path)
-    {
-        return Play.Canvas(path);
-    }
-
-    static bool Visible(string path)
-    {
-        return Canvas(path).gameObject.activeInHierarchy;
-    }
-
     [Fact]
     public void SoundButtonTogglesAndSavesTheSound()
     {
@@ -142,7 +137,7 @@ public class MenuJobTests
 
         Assert.Equal(0, PlayerPrefs.GetInt("UR_SoundEnabled", 1));
         Assert.True(AudioListener.pause);
-        Assert.Equal("SoundOff", Canvas("PANEL_BOTTOM/Button_Sound").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("SoundOff", Play.Canvas("PANEL_BOTTOM/Button_Sound").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Host.Run("tap UI_BottomBar.Button_Sound_Clicked");
         Assert.False(AudioListener.pause);
         Assert.Equal(1, PlayerPrefs.GetInt("UR_SoundEnabled", 0));
@@ -167,15 +162,15 @@ public class MenuJobTests
         Host.Run("tap UI_CarSelection.PreviousCar");
         Host.Run("tap UI_CarSelection.PreviousCar");
         Assert.Equal("SUPREMACY", Play.Shown("PANEL_CARSELECTION/Text_CarName"));
-        Assert.Equal(0.9f, Canvas("PANEL_CARSELECTION/Image_TopSpeed").GetComponent<UnityEngine.UI.Image>().fillAmount);
-        Assert.True(Visible("PANEL_CARSELECTION/Image_Locked"));
+        Assert.Equal(0.9f, Play.Canvas("PANEL_CARSELECTION/Image_TopSpeed").GetComponent<UnityEngine.UI.Image>().fillAmount);
+        Assert.True(Play.Visible("PANEL_CARSELECTION/Image_Locked"));
         Assert.Equal("1,500,000", Play.Shown("PANEL_BOTTOM/Button_BuyCar/Text_CarPrice"));
         Assert.Equal(0, GAME.instance.user.currentCarId);
 
         Host.Run("tap UI_CarSelection.NextCar");
         Assert.Equal("HYDRA", Play.Shown("PANEL_CARSELECTION/Text_CarName"));
-        Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
-        Assert.False(Visible("PANEL_BOTTOM/Button_BuyCar"));
+        Assert.False(Play.Visible("PANEL_CARSELECTION/Image_Locked"));
+        Assert.False(Play.Visible("PANEL_BOTTOM/Button_BuyCar"));
         Assert.Equal(0, PlayerPrefs.GetInt("UR_Car", -1));
     }
 
@@ -193,12 +188,12 @@ public class MenuJobTests
         Assert.Equal("0,1,", PlayerPrefs.GetString("UR_CarsOwned"));
         Assert.Equal(1, PlayerPrefs.GetInt("UR_Car"));
         Assert.Equal("1,000", Play.Shown("PANEL_TOP/Text_Coins"));
-        Assert.False(Visible("PANEL_CARSELECTION/Image_Locked"));
+        Assert.False(Play.Visible("PANEL_CARSELECTION/Image_Locked"));
 
         Host.Run("tap UI_CarSelection.NextCar");
         Host.Run("tap UI_CarSelection.Button_Buy_Clicked");
 
-        Assert.True(Visible("PANEL_CARSELECTION/Panel_NoMoney"));
+        Assert.True(Play.Visible("PANEL_CARSELECTION/Panel_NoMoney"));
         Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
         Assert.Equal(2, GAME.instance.user.carsOwned.Count);
         Assert.Equal(1, GAME.instance.user.currentCarId);
@@ -214,7 +209,7 @@ public class MenuJobTests
         Assert.Equal(1000, PlayerPrefs.GetInt("UR_Coins"));
         Assert.Equal("0,3,", PlayerPrefs.GetString("UR_AvatarsOwned"));
         Assert.Equal(3, PlayerPrefs.GetInt("UR_Avatar"));
-        Assert.Equal("Avatars/3", Canvas("PANEL_TOP/Button_Avatar").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("Avatars/3", Play.Canvas("PANEL_TOP/Button_Avatar").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Equal("3", GameObject.Find("Image_Selected").transform.parent.name);
 
         Host.Run("tap UI_AvatarSelection.SelectAvatar 4");
@@ -235,8 +230,8 @@ public class MenuJobTests
 
         Host.Run("tap UI_LevelSelection.PreviousLevel");
         Assert.Equal("关卡 50", Play.Shown("PANEL_LEVELSELECTION/Text_Title"));
-        Assert.True(Visible("PANEL_LEVELSELECTION/Image_Locked"));
-        Assert.False(Visible("PANEL_BOTTOM/Button_Race"));
+        Assert.True(Play.Visible("PANEL_LEVELSELECTION/Image_Locked"));
+        Assert.False(Play.Visible("PANEL_BOTTOM/Button_Race"));
         Assert.Equal(0, PlayerPrefs.GetInt("UR_Level", -1));
 
         PlayerPrefs.SetInt("isLevel1Unlocked", 1);
@@ -245,8 +240,8 @@ public class MenuJobTests
         Assert.Equal("1,000", Play.Shown("PANEL_LEVELSELECTION/Text_Reward"));
         Assert.Equal("对手: 2", Play.Shown("PANEL_LEVELSELECTION/Text_Opponents"));
         Assert.Equal("总圈数: 2", Play.Shown("PANEL_LEVELSELECTION/Text_TotalLaps"));
-        Assert.Equal("TrackThumbnails/1", Canvas("PANEL_LEVELSELECTION/Image_Track").GetComponent<UnityEngine.UI.Image>().sprite.name);
-        Assert.True(Visible("PANEL_BOTTOM/Button_Race"));
+        Assert.Equal("TrackThumbnails/1", Play.Canvas("PANEL_LEVELSELECTION/Image_Track").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.True(Play.Visible("PANEL_BOTTOM/Button_Race"));
         Assert.Equal(new[] { 1, 1, 2, 2 }, new[] { "UR_Level", "UR_TrackNumber", "UR_Difficulty", "UR_TotalLaps" }.Select(k => PlayerPrefs.GetInt(k)));
     }
 
@@ -278,15 +273,15 @@ public class MenuJobTests
 
         Host.Run("tap UI_BottomBar.Button_Back_Clicked");
         Assert.Equal(UIManager.PANELNAME.PANEL_CARSELECTION, UIManager.instance.GetCurrentPanel());
-        Assert.True(Visible("PANEL_BOTTOM/Button_Race"));
+        Assert.True(Play.Visible("PANEL_BOTTOM/Button_Race"));
 
         Host.Run("tap UI_BottomBar.Button_Back_Clicked");
-        Assert.True(Visible("PANEL_MAIN"));
-        Assert.False(Visible("PANEL_CARSELECTION"));
-        Assert.True(Visible("PANEL_BOTTOM/Button_Sound") && Visible("PANEL_BOTTOM/Button_Rate") && Visible("PANEL_BOTTOM/Button_MoreGames"));
-        Assert.False(Visible("PANEL_BOTTOM/Button_BuyCar") || Visible("PANEL_BOTTOM/Button_Back"));
+        Assert.True(Play.Visible("PANEL_MAIN"));
+        Assert.False(Play.Visible("PANEL_CARSELECTION"));
+        Assert.True(Play.Visible("PANEL_BOTTOM/Button_Sound") && Play.Visible("PANEL_BOTTOM/Button_Rate") && Play.Visible("PANEL_BOTTOM/Button_MoreGames"));
+        Assert.False(Play.Visible("PANEL_BOTTOM/Button_BuyCar") || Play.Visible("PANEL_BOTTOM/Button_Back"));
 
         Host.Run("tap UIManager.OpenPanel PANEL_SHOP");
-        Assert.True(Visible("PANEL_SHOP") && Visible("PANEL_MAIN"));
+        Assert.True(Play.Visible("PANEL_SHOP") && Play.Visible("PANEL_MAIN"));
     }
 }

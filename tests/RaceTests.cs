@@ -32,15 +32,10 @@ public class RaceTests
         return GameObject.Find("Waypoint " + number).transform.position;
     }
 
-    static float Gap(Vector3 a, Vector3 b)
-    {
-        return Vector3.Distance(a, b);
-    }
-
     static bool Faces(Transform car, Vector3 target)
     {
         Vector3 way = target - car.position;
-        return Gap(car.forward, way * (1 / Gap(way, Vector3.zero))) < 1e-4f;
+        return Vector3.Distance(car.forward, way * (1 / Vector3.Distance(way, Vector3.zero))) < 1e-4f;
     }
 
     [Fact]
@@ -207,7 +202,7 @@ public class RaceTests
         Assert.Contains("PlayOneShot nos", said);
         Assert.True(race.playerCarObject.Find("NOS").gameObject.activeSelf);
         Assert.False(Part("PANEL_INGAME/Button_NOS").gameObject.activeSelf);
-        Assert.True(Gap(race.playerCarObject.GetComponent<Rigidbody>().velocity, Vector3.zero) > 0);
+        Assert.True(Vector3.Distance(race.playerCarObject.GetComponent<Rigidbody>().velocity, Vector3.zero) > 0);
         Host.Run("wait 1");
         Assert.False(Object.FindObjectOfType<RaceUI>().isNOSOn);
         Assert.False(race.playerCarObject.Find("NOS").gameObject.activeSelf);
@@ -231,7 +226,7 @@ public class RaceTests
         Host.Run("drive player 2");
         race.playerCarObject.position = new Vector3(5, 0, 5);
         Host.Run("tap RaceUI.ResetCar");
-        Assert.True(Gap(Waypoint(1) + new Vector3(0, 3, 0), race.playerCarObject.position) < 1e-3f);
+        Assert.True(Vector3.Distance(Waypoint(1) + new Vector3(0, 3, 0), race.playerCarObject.position) < 1e-3f);
         race.playerCarObject.position = Waypoint(1);
         Assert.True(Faces(race.playerCarObject, Waypoint(2)));
     }
