@@ -172,9 +172,14 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                exceptions++;
-                Console.WriteLine("Exception: " + e.InnerException);
+                Report(e.InnerException);
             }
+        }
+
+        static void Report(Exception e)
+        {
+            exceptions++;
+            Console.WriteLine("Exception: " + e);
         }
 
         internal static T Clone<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -336,8 +341,7 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     routines.Remove(coroutine);
-                    exceptions++;
-                    Console.WriteLine("Exception: " + e);
+                    Report(e);
                 }
             }
         }
