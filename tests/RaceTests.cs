@@ -192,7 +192,7 @@ public class RaceTests
     [Fact]
     public void NitroBoostsOnlyWhenChargedAndEndsWhenEmpty()
     {
-        StartRace();
+        StartRace("string UR_CarsOwned 0,2,", "int UR_Car 2");
         Host.Run("tap RaceUI.NOSOn");
         Assert.False(Object.FindObjectOfType<RaceUI>().isNOSOn);
 
@@ -200,6 +200,7 @@ public class RaceTests
         string said = Play.Output(() => Host.Run("tap RaceUI.NOSOn"));
 
         Assert.Contains("PlayOneShot nos", said);
+        Assert.Contains("Adding nitro power of 50", said);
         Assert.True(race.playerCarObject.Find("NOS").gameObject.activeSelf);
         Assert.False(Part("PANEL_INGAME/Button_NOS").gameObject.activeSelf);
         Assert.True(Vector3.Distance(race.playerCarObject.GetComponent<Rigidbody>().velocity, Vector3.zero) > 0);

@@ -124,6 +124,7 @@ public class RaceManager : MonoBehaviour {
         controller.brakeTorque = brakes;
         controller.orgSteerAngle = handling;
 
+        if(car.carType == Car.UserType.PLAYER)
         currentNitroPower = nitro;
 
         controller.TorqueCurve();
