@@ -208,6 +208,11 @@ public class RaceTests
         Assert.False(Object.FindObjectOfType<RaceUI>().isNOSOn);
         Assert.False(race.playerCarObject.Find("NOS").gameObject.activeSelf);
         Assert.True(Part("PANEL_INGAME/Button_NOS").gameObject.activeSelf);
+
+        Host.Run("wait 200");
+        Host.Run("tap RaceUI.NOSOn");
+        Host.Run("wait 8");
+        Assert.False(Object.FindObjectOfType<RaceUI>().isNOSOn);
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class RaceUI : MonoBehaviour
             }
             else
             {
-                nosValue += 0.001f;
+                nosValue = Math.Min(nosValue + 0.001f, 1);
             }
             
             if((nosValue <= 1)&&(nosValue >= 0))
