@@ -547,34 +547,31 @@ public class RaceManager : MonoBehaviour {
     }
 
     public void ChangeCamera(){
-        float noff = 0;float noff2 = 0;
+        float distance = 0;float height = 0;
         this.currentCamera++;
         if(this.currentCamera>=3){
             this.currentCamera = 0;
         }
         switch(this.currentCamera){
             case 0:
-            noff = 2.6f;noff2 = 1.09f;
+            distance = 2.6f;height = 1.09f;
             break;
             case 1:
-            noff = 1.6f;noff2 = 0.9f;
+            distance = 1.6f;height = 0.9f;
             break;
             case 2:
-            noff = 5;noff2 = 3;
+            distance = 5;height = 3;
             break;
         }
 
-        this.rccCamera.TPSDistance = noff;
-        this.rccCamera.TPSHeight = noff2;
+        this.rccCamera.TPSDistance = distance;
+        this.rccCamera.TPSHeight = height;
     }
 
     public void SetDefaultCamera()
     {
-        float noff = 0; float noff2 = 0;
-        noff = 2.6f; noff2 = 1.09f;
-
-        this.rccCamera.TPSDistance = noff;
-        this.rccCamera.TPSHeight = noff2;
+        this.rccCamera.TPSDistance = 2.6f;
+        this.rccCamera.TPSHeight = 1.09f;
     }
 
 
