@@ -104,11 +104,11 @@ public class RaceManager : MonoBehaviour {
         var nitroMultiplier = 100;
         var handlingMultiplier = 70;
 
-        var topSpeed = ((float)car.topSpeed / 10) * topSpeedMultiplier;
-        var engineTorque = ((float)car.topSpeed / 10) * topEngineTorque;
-        var brakes = ((float)car.brakes / 10) * brakesMultiplier;
-        var nitro = ((float)car.nitro / 10) * nitroMultiplier;
-        var handling = ((float)car.handling / 10 ) * handlingMultiplier;
+        var topSpeed = (car.topSpeed / 10) * topSpeedMultiplier;
+        var engineTorque = (car.topSpeed / 10) * topEngineTorque;
+        var brakes = (car.brakes / 10) * brakesMultiplier;
+        var nitro = (car.nitro / 10) * nitroMultiplier;
+        var handling = (car.handling / 10 ) * handlingMultiplier;
 
         if(car.carType == Car.UserType.AI)
         {

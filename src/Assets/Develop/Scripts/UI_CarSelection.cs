@@ -70,7 +70,7 @@ public class UI_CarSelection : MonoBehaviour
         if(GAME.instance.user.coins >= selectedCar.carPrice)
         {
             GAME.instance.user.coins -= selectedCar.carPrice;
-            PlayerPrefs.SetInt("UR_Coins", PlayerPrefs.GetInt("UR_Coins") - (int)selectedCar.carPrice);
+            PlayerPrefs.SetInt("UR_Coins", PlayerPrefs.GetInt("UR_Coins") - selectedCar.carPrice);
             Debug.Log("Unlocking Car " + selectedCar.carName);
             GAME.instance.UnlockCar(selectedCar);
 
@@ -91,10 +91,10 @@ public class UI_CarSelection : MonoBehaviour
         
         Car thisCar = GIGarage.myCar;
 
-        imageBrakes.fillAmount = (float)thisCar.brakes / (float)20;
-        imageTopSpeed.fillAmount = (float)thisCar.topSpeed / (float)20;
-        imageNitro.fillAmount = (float)thisCar.nitro / (float)20;
-        imageHandling.fillAmount = (float)thisCar.handling / (float)20;
+        imageBrakes.fillAmount = thisCar.brakes / 20;
+        imageTopSpeed.fillAmount = thisCar.topSpeed / 20;
+        imageNitro.fillAmount = thisCar.nitro / 20;
+        imageHandling.fillAmount = thisCar.handling / 20;
 
         textNameOfCar.text = thisCar.carName.ToUpper();
 
