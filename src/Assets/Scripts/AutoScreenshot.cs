@@ -24,15 +24,15 @@ public class AutoScreenshot : MonoBehaviour
             yield return new WaitForSeconds(timeFactor);
 
             yield return new WaitForEndOfFrame();
-            var text = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-            text.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-            text.Apply();
+            var texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+            texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            texture.Apply();
             yield return 0;
-            byte[] shot = text.EncodeToPNG();
+            byte[] shot = texture.EncodeToPNG();
 
             Debug.Log("Took Screenshot at " + "/Users/teltator/Desktop/Screenshot" + Time.deltaTime + ".png");
             System.IO.File.WriteAllBytes("/Users/teltator/Desktop/UR/Screenshot" + Time.deltaTime + ".png", shot);
-            Object.DestroyObject(text);
+            Object.DestroyObject(texture);
 
             StartCoroutine("takeScreenshot");
         }

@@ -42,7 +42,7 @@ public class RaceManager : MonoBehaviour {
     public int myCarEndPosition;
 
     int halfX;
-    int halfY;
+    int thirdY;
 
     public enum GameState
     {
@@ -69,7 +69,7 @@ public class RaceManager : MonoBehaviour {
 		myCar = raceCars.Find (p => p.carType == Car.UserType.PLAYER);
 
         halfX = Screen.width / 2;
-        halfY = Screen.height / 3;
+        thirdY = Screen.height / 3;
 
         raceUI  = GameObject.Find("RaceUI").GetComponent<RaceUI>();
         rccCamera = GameObject.Find("RCCCamera").GetComponent<RCC_Camera>();
@@ -578,11 +578,11 @@ public class RaceManager : MonoBehaviour {
     void Controls(){
 
         if(Input.GetMouseButton(0)){
-            if(Input.mousePosition.x > halfX && Input.mousePosition.y < halfY){
+            if(Input.mousePosition.x > halfX && Input.mousePosition.y < thirdY){
                 myCarController.gasInput = 1;
                 myCarController.brakeInput = 0;
                 myCarController.handbrakeInput = 0;}
-            else if (Input.mousePosition.x < halfX && Input.mousePosition.y < halfY){
+            else if (Input.mousePosition.x < halfX && Input.mousePosition.y < thirdY){
                 myCarController.brakeInput = 1;
                 myCarController.gasInput = 0;
                 myCarController.handbrakeInput = 0;

@@ -33,7 +33,7 @@ public class RaceUI : MonoBehaviour
 
     public GameObject startLights;
     public GameObject[] lights;
-    int i = 0;
+    int currentLight = 0;
 
     float nosValue = 0;
 
@@ -99,15 +99,15 @@ public class RaceUI : MonoBehaviour
     IEnumerator SwitchLights()
     {
         yield return new WaitForSeconds(1);
-        if(i > 2)
+        if(currentLight > 2)
         {
             startLights.SetActive(false);
             raceManager.EnableAllCars();
         }
         else
         {
-            lights[i].SetActive(true);
-            i++;
+            lights[currentLight].SetActive(true);
+            currentLight++;
             StartCoroutine("SwitchLights");
         }
 

@@ -17,7 +17,7 @@ public class UI_AvatarSelection : MonoBehaviour
         RefreshAvatars();     
     }
 
-    public void SelectAvatar(GameObject id)
+    public void SelectAvatar(GameObject avatarItem)
     {
         //Remove Selected Indicator from the prev contact
         GameObject prevContainer = itemAvatar.transform.parent.Find(GAME.instance.user.currentAvatarId.ToString()).gameObject;
@@ -27,9 +27,9 @@ public class UI_AvatarSelection : MonoBehaviour
            
         }
 
-        int iid = int.Parse(id.name);
+        int avatarId = int.Parse(avatarItem.name);
 
-        UserAvatar userAvatar = GAME.instance.user.avatarsOwned.Find(p => p.id == iid);
+        UserAvatar userAvatar = GAME.instance.user.avatarsOwned.Find(p => p.id == avatarId);
         if (userAvatar != null)
         {
             GAME.instance.user.currentAvatarId = userAvatar.id;
@@ -39,7 +39,7 @@ public class UI_AvatarSelection : MonoBehaviour
         else
         {
             
-            UserAvatar availableAvatar = GameData.instance.avatars.Find(p => p.id == iid);
+            UserAvatar availableAvatar = GameData.instance.avatars.Find(p => p.id == avatarId);
             
 
             if (GAME.instance.user.coins >= availableAvatar.avatarPrice)
