@@ -108,9 +108,9 @@ public class GAME : MonoBehaviour {
     public void SaveCars()
     {
         string carIds = "";
-        foreach(Car g in this.user.carsOwned)
+        foreach(Car car in this.user.carsOwned)
         {
-            carIds += g.id + ",";
+            carIds += car.id + ",";
         }
         Debug.Log("Cars owned by the user are " + carIds);
         PlayerPrefs.SetString("UR_CarsOwned", carIds);
@@ -123,9 +123,9 @@ public class GAME : MonoBehaviour {
     public void SaveAvatars()
     {
         string avatarIds = "";
-        foreach (UserAvatar g in user.avatarsOwned)
+        foreach (UserAvatar avatar in user.avatarsOwned)
         {
-            avatarIds += g.id + ",";
+            avatarIds += avatar.id + ",";
         }
         Debug.Log("Avatars owned by the user are " + avatarIds);
         PlayerPrefs.SetString("UR_AvatarsOwned", avatarIds);

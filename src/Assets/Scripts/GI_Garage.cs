@@ -8,9 +8,9 @@ public class GI_Garage : MonoBehaviour {
     public GameObject cameraMoving3D;
     public GameObject cameraStill3D;
     void Start () {
-        foreach (Car g in GameData.instance.cars)
+        foreach (Car car in GameData.instance.cars)
         {
-            GameObject thisCar = Instantiate(Resources.Load("Cars/"+g.id), carsParent.transform,false) as GameObject;
+            GameObject thisCar = Instantiate(Resources.Load("Cars/"+car.id), carsParent.transform,false) as GameObject;
             GameObject thisChassis = thisCar.GetComponent<RCC_CarControllerV3>().chassis;
             thisChassis.transform.parent = carsParent.transform;
             thisChassis.transform.localPosition = new Vector3(0, 0.5f, 0);
