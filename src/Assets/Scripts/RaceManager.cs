@@ -472,7 +472,7 @@ public class RaceManager : MonoBehaviour {
     Vector3 GetStartingPosition()
     {
         var index = UnityEngine.Random.Range(0, startPositions.Count);
-        Vector3 startPosition = new Vector3(startPositions[index].transform.position.x, startPositions[index].transform.position.y, startPositions[index].transform.position.z);
+        Vector3 startPosition = startPositions[index].position;
 
         startPositions.RemoveAt(index);
         return startPosition;

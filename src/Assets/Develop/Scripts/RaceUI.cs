@@ -91,7 +91,7 @@ public class RaceUI : MonoBehaviour
 
         TimeSpan t = TimeSpan.FromSeconds(timer);
         timerFormatted = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
-        textTimer.text = timerFormatted.ToString();
+        textTimer.text = timerFormatted;
 
         StartCoroutine("UpdateRace");
     }
