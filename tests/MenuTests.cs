@@ -126,7 +126,7 @@ public class MenuTests
     }
 }
 
-public class MenuJobTests
+public class MenuPanelTests
 {
     [Fact]
     public void SoundButtonTogglesAndSavesTheSound()
